@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="MORecv.aspx.cs" Inherits="MIDENO.API.MORecv" %>

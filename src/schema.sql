@@ -1,0 +1,1 @@
+-- The tables and sample rows come with the SMS jobs.
