@@ -1,4 +1,6 @@
+using System.IO;
 using System.Net.Http;
+using System.Text;
 using Npgsql;
 using Xunit;
 
@@ -9,6 +11,8 @@ public class SiteTests
     const string User = "userid=mideno&password=mideno123";
     const string MT = User + "&type=1&msisdn=60123456789&text=Hi&shortcode=32123&telcoid=1&keyword=INFO&secKey=k&charge=0&price=1&moid=1&valid=1";
     const string BulkSMS = User + "&msisdn=60123456789&shortcode=32123&text=Promo&campaignID=C1&deptCode=D1&keyword=INFO&type=1&priority=1&group=G1";
+    const string Report = User + "&date=13122026&campaignID=C1&deptCode=D1";
+    const string ReportFolder = "/var/tmp/emailNotify/"; // Web.config's emailNotify_bin
 
     static string Get(string page, string query) => Client.GetStringAsync(page + "?" + query).Result;
 
@@ -79,5 +83,20 @@ public class SiteTests
         {
             Sql("update apiuser set password = 'mideno123'");
         }
+    }
+
+    [Fact]
+    public void EmailNotifRendersTheDailyReport()
+    {
+        string file = ReportFolder + "13122026_C1_D1.pdf";
+        File.Delete(file);
+        Assert.Equal(",,200", Get("EmailNotif.aspx", Report));
+        string pdf = Encoding.Latin1.GetString(File.ReadAllBytes(file));
+        Assert.StartsWith("%PDF", pdf);
+        Assert.Contains("campaign: C1", pdf);
+        Assert.Contains("2026-12-13 00:00:00.000", pdf);
+        Assert.Contains("2026-12-13 23:59:59.000", pdf);
+        Assert.Equal(",,400", Get("EmailNotif.aspx", Report.Replace("&deptCode=D1", "")));
+        Assert.Equal(",,401", Get("EmailNotif.aspx", Report.Replace("mideno123", "wrong")));
     }
 }
