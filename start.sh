@@ -34,8 +34,11 @@ END
 MONO_IOMAP=all fastcgi-mono-server4 /applications=/:$root/src,/push:$root/stubs /socket=tcp:127.0.0.1:9000 &
 fcgi=$!
 nginx -c $conf
+stop="kill $fcgi; nginx -s stop -c $conf"
+[ "$1" != test ] || stop="$stop; service postgresql stop"
+trap "$stop" EXIT
+trap exit INT TERM
 if [ "$1" = test ]; then
-    trap "kill $fcgi; nginx -s stop -c $conf; service postgresql stop" EXIT
     for i in $(seq 60); do curl -sf http://127.0.0.1:8080/Default.aspx >/dev/null && break; sleep 1; done
     dotnet test tests
 else
