@@ -24,7 +24,7 @@ namespace MIDENO.API
                 Boolean isValid = true;
 
                 if (string.IsNullOrEmpty(Request.Params["userid"]) || string.IsNullOrEmpty(Request.Params["password"]) || string.IsNullOrEmpty(Request.Params["date"])
-                    || string.IsNullOrEmpty(Request.Params["campaignID"]) || string.IsNullOrEmpty(Request.Params["deptCode"]))
+                    || string.IsNullOrEmpty(Request.Params["campaignID"]) || string.IsNullOrEmpty(Request.Params["deptCode"]) || Request.Params["date"].Length < 8)
                 {
                     Response.Write(",,400");
                     isValid = false;
@@ -43,7 +43,7 @@ namespace MIDENO.API
                 if (isValid)
                 {
                     ReportExecutionService rsExec = new ReportExecutionService();
-                    rsExec.Credentials = new System.Net.NetworkCredential("administrator", "<password>", "<domain>");
+                    rsExec.Credentials = new System.Net.NetworkCredential(ConfigurationManager.AppSettings["reportingUser"], ConfigurationManager.AppSettings["reportingPassword"], ConfigurationManager.AppSettings["reportingDomain"]);
 
                     rsExec.Url = ConfigurationManager.AppSettings["reportingURL"];
 
