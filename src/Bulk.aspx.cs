@@ -43,6 +43,7 @@ namespace MIDENO.API
 
                     CommonLogger.LogToFile("MIDENO_PushAPI" + dt.Year.ToString() + dt.Month.ToString() + dt.Day.ToString(), ex);
                     Response.Write(",,500");
+                    return;
                 }
                 infoBC = new MIDENO_PushAPIBC();
                 Response.Write(infoBC.ProcessBulkSMS(info));
