@@ -33,7 +33,7 @@ namespace MIDENO.API
                         {
                             DateTime dtTemp;
                             dtTemp = Convert.ToDateTime(info.MOdate);
-                            info.MOdate = dtTemp.ToString("yyyy-MM-ddHH:mm:ss");
+                            info.MOdate = dtTemp.ToString("yyyy-MM-dd HH:mm:ss");
                             retString = info.Msisdn + "," +info.MOmsg + "," + info.MOdate + "," + info.Shortcode+","+info.MOID+","+info.TelcoID;
                         }
                         else

@@ -34,10 +34,10 @@ public class SiteTests
     [Fact]
     public void MORecvHandsOnTheWaitingMOThenNone()
     {
-        Assert.Matches(@"^60123456789,INFO today,[-\d:]{18},32123,1,1$", Get("MORecv.aspx", User));
+        Assert.Matches(@"^60123456789,INFO today,\d{4}-\d\d-\d\d \d\d:\d\d:\d\d,32123,1,1$", Get("MORecv.aspx", User));
         Assert.Equal(",,-1", Get("MORecv.aspx", User));
         Sql("insert into mo (msisdn, msg, modate, shortcode, telcoid) values ('60123456789', 'PM', '2026-12-13 15:04:05', '32123', '1')");
-        Assert.Matches(@"^60123456789,PM,2026-12-1315:04:05,32123,\d+,1$", Get("MORecv.aspx", User));
+        Assert.Matches(@"^60123456789,PM,2026-12-13 15:04:05,32123,\d+,1$", Get("MORecv.aspx", User));
         Assert.Equal(",,401", Get("MORecv.aspx", "userid=mideno&password=wrong"));
         Assert.Equal(",,400", Get("MORecv.aspx", "userid=mideno"));
     }
