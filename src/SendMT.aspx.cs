@@ -152,7 +152,7 @@ namespace MIDENO.API
                 retString = ",," + retString;
                 CommonLogger.LogToFile("SendMT.txt", ex);
             }
-            Response.Write(retString);
+            Response.Write(retString.Contains(",") ? retString : ",," + retString);
         }
     }
 }
