@@ -33,7 +33,7 @@ namespace MIDENO.API
                 MIDENO_PushAPIDAC pageDAC = new MIDENO_PushAPIDAC();
                 if (isValid)
                 {
-                    if (!pageDAC.getMIDENOUserPass(Request.Params["userid"].ToString(), Request.Params["password"].ToString()))
+                    if (!pageDAC.getMIDENOUserPass(Request.Params["userid"], Request.Params["password"]))
                     {
                         Response.Write(",,401");
                         isValid = false;

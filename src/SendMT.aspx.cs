@@ -20,7 +20,7 @@ namespace MIDENO.API
             //skip whitelist setting
             string skipWhitelist = ConfigurationManager.AppSettings["skipWhitelist"];
 
-            String logpath = System.Web.HttpContext.Current.Request.PhysicalApplicationPath.ToString() + "\\Log\\";
+            String logpath = System.Web.HttpContext.Current.Request.PhysicalApplicationPath + "\\Log\\";
             
             String retString = "500";
 
