@@ -19,7 +19,6 @@ namespace MIDENO.API
             try
             {
                 MIDENO_PushAPI info = new MIDENO_PushAPI();
-                MIDENO_PushAPIDAC infoDAC = new MIDENO_PushAPIDAC();
                 MIDENO_PushAPIBC infoBC;
                 try
                 {

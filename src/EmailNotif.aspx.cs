@@ -86,15 +86,12 @@ namespace MIDENO.API
                     parameters[3].Value = yearString + "-" + monthString + "-" + dateString + " 23:59:59.000";
 
                     // Load the selected report. 
-                    ExecutionInfo ei = new ExecutionInfo();
                     ExecutionHeader eh = new ExecutionHeader();
 
                     rsExec.ExecutionHeaderValue = eh;
                     rsExec.LoadReport(reportPath, historyID);
 
                     rsExec.SetExecutionParameters(parameters, "en-us");
-
-                    String SessionId = rsExec.ExecutionHeaderValue.ExecutionID;
 
                     // Render the report. 
                     byte[] results = rsExec.Render(format, devInfo, out extension, out encoding, out mimeType, out warnings, out streamIDs);

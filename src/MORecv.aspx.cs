@@ -31,9 +31,7 @@ namespace MIDENO.API
                     {
                         if (infoDAC.updateMOProcessedFlag(info))
                         {
-                            DateTime dtTemp;
-                            dtTemp = Convert.ToDateTime(info.MOdate);
-                            info.MOdate = dtTemp.ToString("yyyy-MM-dd HH:mm:ss");
+                            info.MOdate = Convert.ToDateTime(info.MOdate).ToString("yyyy-MM-dd HH:mm:ss");
                             retString = info.Msisdn + "," +info.MOmsg + "," + info.MOdate + "," + info.Shortcode+","+info.MOID+","+info.TelcoID;
                         }
                         else

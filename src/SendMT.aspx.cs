@@ -46,8 +46,6 @@ namespace MIDENO.API
                 param.MTPrice = Request.Params["price"];
                 param.MOStatus = Request.Params["valid"];
 
-                string aMOID = Request.Params["moid"];
-
                 if (param.MTUser != "" && param.MTUser != null && param.MTPass != "" && param.MTPass != null && param.MTType != "" &&
                     param.MTType != null && param.Msisdn != "" && param.Msisdn != null && param.MTmsg != "" && param.MTmsg != null && param.Shortcode != "" &&
                     param.Shortcode != null && param.TelcoID != "" && param.TelcoID != null && param.Keyword != "" && param.Keyword != null && param.MTcharge != "" &&
@@ -114,7 +112,6 @@ namespace MIDENO.API
                     param.MTStatus = "400";
                 }
 
-                param.MOID = aMOID; 
                 if (pageDAC.updateMOStatus(param))
                 {
                     if (!string.IsNullOrEmpty(param.MTmsg))

@@ -8,7 +8,6 @@ namespace MIDENO.API.RS
 {
     public class ExecutionHeader
     {
-        public string ExecutionID { get; set; }
     }
 
     public class ExecutionInfo
@@ -37,7 +36,6 @@ namespace MIDENO.API.RS
         public ExecutionInfo LoadReport(string report, string historyID)
         {
             reportPath = report;
-            ExecutionHeaderValue.ExecutionID = Guid.NewGuid().ToString("N");
             return new ExecutionInfo();
         }
 
