@@ -1,6 +1,5 @@
 // Stand-in for the web-service client of the reporting server (a renderer that can't be had here):
 // it keeps the loaded report path and parameters and renders them as a plain one-page PDF.
-using System;
 using System.Net;
 using System.Text;
 
