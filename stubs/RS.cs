@@ -9,10 +9,6 @@ namespace MIDENO.API.RS
     {
     }
 
-    public class ExecutionInfo
-    {
-    }
-
     public class Warning
     {
     }
@@ -32,16 +28,14 @@ namespace MIDENO.API.RS
         public string Url { get; set; }
         public ExecutionHeader ExecutionHeaderValue { get; set; }
 
-        public ExecutionInfo LoadReport(string report, string historyID)
+        public void LoadReport(string report, string historyID)
         {
             reportPath = report;
-            return new ExecutionInfo();
         }
 
-        public ExecutionInfo SetExecutionParameters(ParameterValue[] values, string language)
+        public void SetExecutionParameters(ParameterValue[] values, string language)
         {
             parameters = values;
-            return new ExecutionInfo();
         }
 
         public byte[] Render(string format, string deviceInfo, out string extension, out string encoding, out string mimeType, out Warning[] warnings, out string[] streamIDs)
