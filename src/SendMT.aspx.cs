@@ -146,7 +146,6 @@ namespace MIDENO.API
             }
             catch (Exception ex)
             {
-                retString = ",," + retString;
                 CommonLogger.LogToFile("SendMT.txt", ex);
             }
             Response.Write(retString.Contains(",") ? retString : ",," + retString);
